@@ -1,0 +1,92 @@
+using Newtonsoft.Json;
+using SMApi.Config;
+using SMLite.Models;
+using SMModels.Boolean;
+using SMModels.Boolean.Requests;
+using SMModels.Boolean.Responses;
+using SMUtility;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UMKBRequests.Models.API;
+using UMKBRequests.Models.API.Codes;
+using UMKBRequests.Models.API.Satellite;
+
+namespace SMApi.Boolean.Methods
+{
+	public class Boolean
+	{
+		/// <summary>
+		/// Unknown servers map to an empty address, so the post then goes to no valid endpoint.
+		/// </summary>
+		static string GetUriGetBooleanList(Server server)
+		{
+
+			switch (server)
+			{
+				case Server.Dev:
+					return "https://csdev.medservice.example/api/umkb/GetBooleanList";
+				case Server.Prod:
+					return "https://cs.medservice.example/api/umkb/GetBooleanList";
+				default:
+					return "";
+			}
+		}
+
+		public static ResponseBooleanDictionaryListDB GetBooleanDictionaryListDB(RequestBoolean request, Server server)
+		{
+			if (request == null)
+				return new ResponseBooleanDictionaryListDB { Alert = Alert.BadRequest("Плохой, неверный запрос", "Bad Request") };
+			var result = new ResponseBooleanDictionaryListDB();
+
+			// Each filter is its own round trip; the first empty reply discards everything
+			// gathered so far and returns only the alert.
+			foreach (var filter in request.Filter)
+			{
+
+				var answer = WebUtility.Post(GetUriGetBooleanList(server), JsonConvert.SerializeObject(new RequestSatellite { permit = new Permit { key = request.Key }, libids = filter.UlongIds.Select(x => new Libids { lib = LibId.ExtractLibFromULongId(x), id = LibId.ExtractIdFromULongId(x) }).ToList(), SelectField = filter.Field }), "application/json");
+
+				if (String.IsNullOrEmpty(answer.Answer))
+					return new ResponseBooleanDictionaryListDB { Alert = Alert.BadRequest("Плохой, неверный запрос", "Bad Request") };
+					
+				var response = JsonConvert.DeserializeObject<ResponseBoolean>(answer.Answer);
+
+				var fieldsBoolean = new List<FieldsBooleanDB>();
+				ushort lib = 0;
+				uint id = 0;
+				// Each inner list is one parent entry; its key comes from the last value's lib and
+				// master_id, so all values in a list are assumed to share one parent.
+				foreach (var br in response.result)
+				{
+					fieldsBoolean = new List<FieldsBooleanDB>();
+
+					foreach (var boolean in br)
+					{
+
+						lib = boolean.lib;
+						id = (uint)boolean.master_id;
+
+						fieldsBoolean.Add(new FieldsBooleanDB
+						{
+							Lib = boolean.lib,
+							Id = (uint)boolean.id,
+							MasterId = (uint)boolean.master_id,
+							Field = boolean.field,
+							Value = (bool)boolean.value,
+							Weight = (byte)boolean.weight,
+							SourceId = boolean.source_id == null ? null : (uint?)boolean.source_id
+
+						});
+					}
+
+					// Dictionary Add throws if two lists resolve to the same parent key, including
+					// across filters; an empty inner list adds under the key left from the
+					// previous list.
+					result.Result.Add(LibId.GetULongId(lib, id), fieldsBoolean);
+				}
+			}
+
+			return result;
+		}
+	}
+}
