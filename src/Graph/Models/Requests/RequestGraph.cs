@@ -1,0 +1,6 @@
+namespace SMModels.Graph.Requests
+{
+    public class RequestGraph
+    {
+    }
+}

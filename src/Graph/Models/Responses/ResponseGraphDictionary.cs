@@ -1,0 +1,9 @@
+using SMLite.Models;
+
+namespace SMModels.Graph.Responses
+{
+    public class ResponseGraphDictionary
+    {
+        public Alert Alert { get; set; }
+    }
+}

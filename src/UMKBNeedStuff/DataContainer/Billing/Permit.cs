@@ -1,0 +1,7 @@
+namespace UMKBNeedStuff.DataContainer.Billing
+{
+    public class Permit
+    {
+        public string key { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace UMKBNeedStuff
+{
+    public enum ResponseTypeID
+    {
+        Lib
+    }
+}

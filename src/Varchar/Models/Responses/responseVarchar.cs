@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+using UMKBRequests.Models.API;
+
+namespace SMModels.Varchar.Responses
+{
+    /// <summary>
+    ///     Ответ GetVarcharWhere: одна группа на запись, ключ группы — библиотека записи
+    /// </summary>
+    public class responseVarchar
+    {
+        public ApiAlert Alert { get; set; }
+        public List<KeyValuePair<ushort, List<fieldsVarchar>>> Result { get; set; }
+    }
+}
