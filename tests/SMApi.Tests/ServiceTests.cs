@@ -22,7 +22,7 @@ namespace SMApi.Tests
         private static readonly ulong Bronchitis = LibId.GetULongId(1, 11);
         private static readonly ulong Paracetamol = LibId.GetULongId(2, 20);
 
-        private static RequestNames Names(string key, string lang, params string[] fields)
+        private static RequestNames NamesRequest(string key, string lang, params string[] fields)
         {
             return new RequestNames
             {
@@ -31,7 +31,7 @@ namespace SMApi.Tests
             };
         }
 
-        private static RequestVarchar Varchar(string key)
+        private static RequestVarchar VarcharRequest(string key)
         {
             return new RequestVarchar
             {
@@ -64,7 +64,7 @@ namespace SMApi.Tests
         [Fact]
         public void GetNamesDictionaryGivesOneTextAnId()
         {
-            var response = NamesApi.GetNamesDictionary(Names("key", "ru", "name"), Server.Dev);
+            var response = NamesApi.GetNamesDictionary(NamesRequest("key", "ru", "name"), Server.Dev);
 
             Assert.Null(response.Alert);
             Assert.Equal(new Dictionary<ulong, string> { [Flu] = "Грипп", [Bronchitis] = "Бронхит", [Paracetamol] = "Парацетамол" }, response.Result);
@@ -73,7 +73,7 @@ namespace SMApi.Tests
         [Fact]
         public void GetNamesDictionaryFieldsMapsFieldsToTexts()
         {
-            var response = NamesApi.GetNamesDictionaryFields(Names("key", "ru"), Server.Dev);
+            var response = NamesApi.GetNamesDictionaryFields(NamesRequest("key", "ru"), Server.Dev);
 
             Assert.Null(response.Alert);
             Assert.Equal(new Dictionary<string, string> { ["name"] = "Грипп", ["synonym"] = "Инфлюэнца" }, response.Result[Flu]);
@@ -83,19 +83,19 @@ namespace SMApi.Tests
         [Fact]
         public void GetNamesDictionaryListDBKeepsEveryRow()
         {
-            var response = NamesApi.GetNamesDictionaryListDB(Names("key", "en"), Server.Dev);
+            var response = NamesApi.GetNamesDictionaryListDB(NamesRequest("key", "en"), Server.Dev);
 
             Assert.Null(response.Alert);
-            var influenza = Assert.Single(Assert.Single(response.Result, x => x.Key == Flu).Value);
+            var influenza = Assert.Single(response.Result[Flu]);
             Assert.Equal(((ushort)1, 301u, 10u, "name", "Influenza", "en", (uint?)null), (influenza.Lib, influenza.Id, influenza.MasterId, influenza.Field, influenza.Text, influenza.Lang, influenza.Popularity));
-            var ru = NamesApi.GetNamesDictionaryListDB(Names("key", "ru", "name"), Server.Dev);
+            var ru = NamesApi.GetNamesDictionaryListDB(NamesRequest("key", "ru", "name"), Server.Dev);
             Assert.Equal(40u, Assert.Single(ru.Result[Paracetamol]).Popularity);
         }
 
         [Fact]
         public void GetVarcharDictionaryListDBKeepsEachRecordUnderItsOwnId()
         {
-            var response = VarcharApi.GetVarcharDictionaryListDB(Varchar("key"), Server.Dev);
+            var response = VarcharApi.GetVarcharDictionaryListDB(VarcharRequest("key"), Server.Dev);
 
             Assert.Null(response.Alert);
             Assert.Equal(new[] { Flu, Bronchitis, Paracetamol }, response.Result.Keys.OrderBy(x => x));
@@ -108,10 +108,10 @@ namespace SMApi.Tests
         [Fact]
         public void AnEmptyKeyGetsTheServiceAlert()
         {
-            var dictionary = NamesApi.GetNamesDictionary(Names("", "ru"), Server.Dev);
-            var fields = NamesApi.GetNamesDictionaryFields(Names("", "ru"), Server.Dev);
-            var list = NamesApi.GetNamesDictionaryListDB(Names("", "ru"), Server.Dev);
-            var varchar = VarcharApi.GetVarcharDictionaryListDB(Varchar(""), Server.Dev);
+            var dictionary = NamesApi.GetNamesDictionary(NamesRequest("", "ru"), Server.Dev);
+            var fields = NamesApi.GetNamesDictionaryFields(NamesRequest("", "ru"), Server.Dev);
+            var list = NamesApi.GetNamesDictionaryListDB(NamesRequest("", "ru"), Server.Dev);
+            var varchar = VarcharApi.GetVarcharDictionaryListDB(VarcharRequest(""), Server.Dev);
 
             foreach (var (alert, count) in new[] { (dictionary.Alert, dictionary.Result.Count), (fields.Alert, fields.Result.Count), (list.Alert, list.Result.Count), (varchar.Alert, varchar.Result.Count) })
             {
@@ -141,17 +141,17 @@ namespace SMApi.Tests
             Assert.All(new[]
             {
                 BooleanApi.GetBooleanDictionaryListDB(boolean, unknown).Alert,
-                NamesApi.GetNamesDictionary(Names("key", "ru"), unknown).Alert,
-                NamesApi.GetNamesDictionaryFields(Names("key", "ru"), unknown).Alert,
-                NamesApi.GetNamesDictionaryListDB(Names("key", "ru"), unknown).Alert,
-                VarcharApi.GetVarcharDictionaryListDB(Varchar("key"), unknown).Alert
+                NamesApi.GetNamesDictionary(NamesRequest("key", "ru"), unknown).Alert,
+                NamesApi.GetNamesDictionaryFields(NamesRequest("key", "ru"), unknown).Alert,
+                NamesApi.GetNamesDictionaryListDB(NamesRequest("key", "ru"), unknown).Alert,
+                VarcharApi.GetVarcharDictionaryListDB(VarcharRequest("key"), unknown).Alert
             }, alert => Assert.Equal("400", alert.Code));
 
             var url = Environment.GetEnvironmentVariable("UMKB_URL");
             try
             {
                 Environment.SetEnvironmentVariable("UMKB_URL", "http://127.0.0.1:1");
-                Assert.Equal("400", VarcharApi.GetVarcharDictionaryListDB(Varchar("key"), Server.Dev).Alert.Code);
+                Assert.Equal("400", VarcharApi.GetVarcharDictionaryListDB(VarcharRequest("key"), Server.Dev).Alert.Code);
             }
             finally
             {
