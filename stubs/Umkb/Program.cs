@@ -50,7 +50,6 @@ namespace Umkb
                     ? new List<List<fieldsBoolean>>()
                     : request.libids
                         .Select(x => booleans.Where(b => b.lib == x.lib && b.master_id == x.id && Selected(request.SelectField, b.field)).ToList())
-                        .Where(x => x.Count > 0)
                         .ToList();
                 return Reply(new { alerts = new[] { alert }, result });
             });
@@ -101,12 +100,7 @@ namespace Umkb
                 {
                     var libRows = varchars.TryGetValue(lib, out var rows) ? rows : new List<fieldsVarchar>();
                     where.TryGetValue("field", out var fields);
-                    foreach (var id in where["master_id"])
-                    {
-                        var record = libRows.Where(v => v.master_id.ToString() == id && (fields == null || fields.Contains(v.field))).ToList();
-                        if (record.Count > 0)
-                            response.Result.Add(new KeyValuePair<ushort, List<fieldsVarchar>>(lib, record));
-                    }
+                    response.Result.Add(new KeyValuePair<ushort, List<fieldsVarchar>>(lib, libRows.Where(v => where["master_id"].Contains(v.master_id.ToString()) && (fields == null || fields.Contains(v.field))).ToList()));
                 }
                 return Reply(response);
             });

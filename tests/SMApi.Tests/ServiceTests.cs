@@ -21,13 +21,23 @@ namespace SMApi.Tests
         private static readonly ulong Flu = LibId.GetULongId(1, 10);
         private static readonly ulong Bronchitis = LibId.GetULongId(1, 11);
         private static readonly ulong Paracetamol = LibId.GetULongId(2, 20);
+        private static readonly ulong Absent = LibId.GetULongId(3, 30);
+
+        private static RequestBoolean BooleanRequest(string key)
+        {
+            return new RequestBoolean { Key = key, Filter = new List<FilterBoolean> { new FilterBoolean { UlongIds = new List<ulong> { Flu }, Field = new List<string>() } } };
+        }
 
         private static RequestNames NamesRequest(string key, string lang, params string[] fields)
         {
             return new RequestNames
             {
                 Key = key,
-                Filter = new List<FilterNames> { new FilterNames { UlongIds = new List<ulong> { Flu, Bronchitis, Paracetamol }, Field = fields.ToList(), Lang = new List<string> { lang } } }
+                Filter = new List<FilterNames>
+                {
+                    new FilterNames { UlongIds = new List<ulong> { Flu, Bronchitis }, Field = fields.ToList(), Lang = new List<string> { lang } },
+                    new FilterNames { UlongIds = new List<ulong> { Paracetamol }, Field = fields.ToList(), Lang = new List<string> { lang } }
+                }
             };
         }
 
@@ -36,7 +46,7 @@ namespace SMApi.Tests
             return new RequestVarchar
             {
                 Key = key,
-                Filter = new List<FilterVarchar> { new FilterVarchar { UlongIds = new List<ulong> { Flu, Bronchitis, Paracetamol }, Field = new HashSet<string>() } }
+                Filter = new List<FilterVarchar> { new FilterVarchar { UlongIds = new List<ulong> { Flu, Bronchitis, Paracetamol, Absent }, Field = new HashSet<string>() } }
             };
         }
 
@@ -49,14 +59,14 @@ namespace SMApi.Tests
                 Filter = new List<FilterBoolean>
                 {
                     new FilterBoolean { UlongIds = new List<ulong> { Flu }, Field = new List<string> { "infectious" } },
-                    new FilterBoolean { UlongIds = new List<ulong> { Bronchitis, Paracetamol }, Field = new List<string>() }
+                    new FilterBoolean { UlongIds = new List<ulong> { Flu, Bronchitis, Absent, Paracetamol }, Field = new List<string> { "chronic" } }
                 }
             }, Server.Dev);
 
             Assert.Null(response.Alert);
             Assert.Equal(new[] { Flu, Bronchitis, Paracetamol }, response.Result.Keys);
-            var infectious = Assert.Single(response.Result[Flu]);
-            Assert.Equal(("infectious", false, (byte)2, (uint?)null), (infectious.Field, infectious.Value, infectious.Weight, infectious.SourceId));
+            Assert.Equal(new[] { ("infectious", false, (byte)2, (uint?)null), ("chronic", true, (byte)1, (uint?)5) },
+                response.Result[Flu].Select(x => (x.Field, x.Value, x.Weight, x.SourceId)));
             var paracetamol = Assert.Single(response.Result[Paracetamol]);
             Assert.Equal(((ushort)2, 200u, 20u, true, (uint?)7), (paracetamol.Lib, paracetamol.Id, paracetamol.MasterId, paracetamol.Value, paracetamol.SourceId));
         }
@@ -108,12 +118,13 @@ namespace SMApi.Tests
         [Fact]
         public void AnEmptyKeyGetsTheServiceAlert()
         {
+            var boolean = BooleanApi.GetBooleanDictionaryListDB(BooleanRequest(""), Server.Dev);
             var dictionary = NamesApi.GetNamesDictionary(NamesRequest("", "ru"), Server.Dev);
             var fields = NamesApi.GetNamesDictionaryFields(NamesRequest("", "ru"), Server.Dev);
             var list = NamesApi.GetNamesDictionaryListDB(NamesRequest("", "ru"), Server.Dev);
             var varchar = VarcharApi.GetVarcharDictionaryListDB(VarcharRequest(""), Server.Dev);
 
-            foreach (var (alert, count) in new[] { (dictionary.Alert, dictionary.Result.Count), (fields.Alert, fields.Result.Count), (list.Alert, list.Result.Count), (varchar.Alert, varchar.Result.Count) })
+            foreach (var (alert, count) in new[] { (boolean.Alert, boolean.Result.Count), (dictionary.Alert, dictionary.Result.Count), (fields.Alert, fields.Result.Count), (list.Alert, list.Result.Count), (varchar.Alert, varchar.Result.Count) })
             {
                 Assert.Equal(("401", "Unauthorized", "Нет ключа доступа", "error"), (alert.Code, alert.Title, alert.Message, alert.Level));
                 Assert.Equal(0, count);
@@ -137,10 +148,9 @@ namespace SMApi.Tests
         public void AServiceOutOfReachGivesTheBadRequestAlert()
         {
             var unknown = (Server)99;
-            var boolean = new RequestBoolean { Key = "key", Filter = new List<FilterBoolean> { new FilterBoolean { UlongIds = new List<ulong> { Flu }, Field = new List<string>() } } };
             Assert.All(new[]
             {
-                BooleanApi.GetBooleanDictionaryListDB(boolean, unknown).Alert,
+                BooleanApi.GetBooleanDictionaryListDB(BooleanRequest("key"), unknown).Alert,
                 NamesApi.GetNamesDictionary(NamesRequest("key", "ru"), unknown).Alert,
                 NamesApi.GetNamesDictionaryFields(NamesRequest("key", "ru"), unknown).Alert,
                 NamesApi.GetNamesDictionaryListDB(NamesRequest("key", "ru"), unknown).Alert,

@@ -220,8 +220,18 @@ namespace SMApi.Boolean.Methods
             }
 
             var json = JsonConvert.DeserializeObject<ResponseBoolean>(result.Answer);
-            // alerts[0] is read without a count check, so the reply must hold at least one alert;
-            // only a code of "200" lets parsing go on.
+            // As in the list version, a reply with no alerts is treated as a bad request; only a
+            // first alert code of "200" lets parsing go on.
+            if (json.alerts.Count() == 0)
+            {
+                return new ResponseBooleanDictionaryField
+                {
+                    Alert =
+                        Alert.GetBadRequest(
+                            "Сервер обнаружил в запросе клиента синтаксическую ошибку.",
+                            "Bad Request")
+                };
+            }
             if (json.alerts[0].code != "200")
             {
                 return new ResponseBooleanDictionaryField

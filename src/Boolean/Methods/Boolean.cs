@@ -51,20 +51,28 @@ namespace SMApi.Boolean.Methods
 					
 				var response = JsonConvert.DeserializeObject<ResponseBoolean>(answer.Answer);
 
+				// Only the first alert is read: a reply with none is a bad request, and any code other
+				// than "200" ends the call with the service's own alert.
+				var alert = response.alerts.FirstOrDefault();
+				if (alert == null)
+					return new ResponseBooleanDictionaryListDB { Alert = Alert.BadRequest("Плохой, неверный запрос", "Bad Request") };
+				if (alert.code != "200")
+					return new ResponseBooleanDictionaryListDB { Alert = new Alert { Code = alert.code, Title = alert.title, Message = alert.message, Level = alert.level, Sticky = alert.sticky } };
+
 				var fieldsBoolean = new List<FieldsBooleanDB>();
 				ushort lib = 0;
 				uint id = 0;
-				// Each inner list is one parent entry; its key comes from the last value's lib and
-				// master_id, so all values in a list are assumed to share one parent.
+				// Each value is filed under its own lib and master_id, and values that share a parent,
+				// within a reply or across filters, are appended to one list.
 				foreach (var br in response.result)
 				{
-					fieldsBoolean = new List<FieldsBooleanDB>();
-
 					foreach (var boolean in br)
 					{
 
 						lib = boolean.lib;
 						id = (uint)boolean.master_id;
+						if (!result.Result.TryGetValue(LibId.GetULongId(lib, id), out fieldsBoolean))
+							result.Result.Add(LibId.GetULongId(lib, id), fieldsBoolean = new List<FieldsBooleanDB>());
 
 						fieldsBoolean.Add(new FieldsBooleanDB
 						{
@@ -78,11 +86,6 @@ namespace SMApi.Boolean.Methods
 
 						});
 					}
-
-					// Dictionary Add throws if two lists resolve to the same parent key, including
-					// across filters; an empty inner list adds under the key left from the
-					// previous list.
-					result.Result.Add(LibId.GetULongId(lib, id), fieldsBoolean);
 				}
 			}
 

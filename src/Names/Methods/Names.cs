@@ -4,7 +4,7 @@
  * name rows. Each public method sends one POST per filter, carrying the caller's key, the ids as
  * strings, the filter's fields and its first language, and reads a JSON reply holding an alert and
  * a result. A null request or an empty reply gives a bad-request alert, and a reply code other
- * than "200" is returned as the alert. The two field methods merge every filter's reply into one
+ * than "200" is returned as the alert. All three methods merge every filter's reply into one
  * shared result.
  */
 using System.Collections.Generic;
@@ -74,6 +74,9 @@ namespace SMApi.Names.Methods
                 };
             }
 
+            // Shared across filters; the first text seen for an id wins.
+            var responseResult = new ResponseNamesDictionary();
+
             // Filter must not be null, and each filter's Lang must hold at least one entry, since
             // First throws on an empty sequence.
             foreach (var filterRequest in request.Filter)
@@ -122,17 +125,13 @@ namespace SMApi.Names.Methods
                 }
 
                 // каст object -> ulong
-                return new ResponseNamesDictionary
+                foreach (var key in ((Dictionary<object, string>) actualResponse.result).Keys.Select(x => ulong.Parse(x.ToString())))
                 {
-                    Alert = null,
-                    Result = ((Dictionary<object, string>) actualResponse.result).Keys.Select(x => ulong.Parse(x.ToString())).ToDictionary(
-                        key => key,
-                        value => ((Dictionary<object, string>) actualResponse.result)[value.ToString()])
-                };
+                    responseResult.Result.TryAdd(key, ((Dictionary<object, string>) actualResponse.result)[key.ToString()]);
+                }
             }
-            // Every pass of the loop returns, so this line runs only when Filter has no entries,
-            // giving a response with neither alert nor result set.
-            return new ResponseNamesDictionary();
+
+            return responseResult;
         }
         
         public static ResponseNamesDictionaryField GetNamesDictionaryFields(RequestNames request, Config.Server server)

@@ -121,12 +121,17 @@ namespace SMApi.Varchar.Methods
             uint longIdw = 0;
             foreach (var fields in actualResponse.Result)
             {
-                // A fresh list is started for each library key in the reply.
-                listField = new List<FieldsVarcharDB>();
                 foreach (var field in fields.Value)
                 {
                     libw = fields.Key;
                     longIdw = (uint) field.master_id;
+
+                    // Each field is stored under the combined id rebuilt from its library and its
+                    // own master id, so one library group may fill several records.
+                    if (!responseResult.Result.TryGetValue(SMLite.Models.LibId.GetULongId(libw, longIdw), out listField))
+                    {
+                        responseResult.Result.Add(SMLite.Models.LibId.GetULongId(libw, longIdw), listField = new List<FieldsVarcharDB>());
+                    }
                     
                     // An empty weight becomes 0 and a source id that does not parse as an unsigned
                     // integer becomes null. A non-empty weight outside 0 to 255 makes byte.Parse
@@ -142,10 +147,6 @@ namespace SMApi.Varchar.Methods
                         SourceId = uint.TryParse(field.source_id, out var sourceId) ? (uint?)sourceId : null
                     });
                 }
-                // Each reply group is stored under the combined id rebuilt from its library and
-                // the master id of its last processed field. Dictionary.Add throws if two groups
-                // map to the same key.
-                responseResult.Result.Add(SMLite.Models.LibId.GetULongId(libw,longIdw), listField);
             }
 
             return responseResult;

@@ -4,7 +4,7 @@ using UMKBRequests.Models.API;
 namespace SMModels.Varchar.Responses
 {
     /// <summary>
-    ///     Ответ GetVarcharWhere: одна группа на запись, ключ группы — библиотека записи
+    ///     Ответ GetVarcharWhere: строки, сгруппированные по библиотеке
     /// </summary>
     public class responseVarchar
     {

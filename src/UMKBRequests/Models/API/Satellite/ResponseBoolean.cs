@@ -7,6 +7,7 @@ namespace UMKBRequests.Models.API.Satellite
     /// </summary>
     public class ResponseBoolean
     {
+        public List<ApiAlert> alerts { get; set; }
         public List<List<fieldsBoolean>> result { get; set; }
     }
 }
