@@ -59,7 +59,7 @@ namespace SMApi.Boolean.Methods
 				if (alert.code != "200")
 					return new ResponseBooleanDictionaryListDB { Alert = new Alert { Code = alert.code, Title = alert.title, Message = alert.message, Level = alert.level, Sticky = alert.sticky } };
 
-				var fieldsBoolean = new List<FieldsBooleanDB>();
+				List<FieldsBooleanDB> fieldsBoolean;
 				ushort lib = 0;
 				uint id = 0;
 				// Each value is filed under its own lib and master_id, and values that share a parent,

@@ -125,9 +125,9 @@ namespace SMApi.Names.Methods
                 }
 
                 // каст object -> ulong
-                foreach (var key in ((Dictionary<object, string>) actualResponse.result).Keys.Select(x => ulong.Parse(x.ToString())))
+                foreach (var name in (Dictionary<object, string>) actualResponse.result)
                 {
-                    responseResult.Result.TryAdd(key, ((Dictionary<object, string>) actualResponse.result)[key.ToString()]);
+                    responseResult.Result.TryAdd(ulong.Parse(name.Key.ToString()), name.Value);
                 }
             }
 

@@ -115,7 +115,7 @@ namespace SMApi.Varchar.Methods
                 };
             }
 
-            List<FieldsVarcharDB> listField = new List<FieldsVarcharDB>();
+            List<FieldsVarcharDB> listField;
             
             ushort libw = 0;
             uint longIdw = 0;
