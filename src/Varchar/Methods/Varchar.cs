@@ -43,16 +43,14 @@ namespace SMApi.Varchar.Methods
 
             var responseResult = new ResponseVarcharDictionaryListDB();
             
-            ushort lib = 0;
-            string fieldString = "0";
             (ushort lib, uint id) parseULongId = (0,0);
             // Body keyed by library, then by the names "master_id" and, when present, "field". For
             // example, ids that split into lib 3 with ids 10 and 11 give {3: {"master_id":
             // {"10","11"}, "field": the filter's fields}}.
             var idsLibField = new Dictionary<ushort, Dictionary<string, HashSet<string>>>();
-            foreach (var varcharFilters in request.Filter)
+            foreach (var varcharFilter in request.Filter)
             {
-                foreach (var ulongId in varcharFilters.UlongIds)
+                foreach (var ulongId in varcharFilter.UlongIds)
                 {
                     parseULongId = SMLite.Models.LibId.ParseULongId(ulongId);
 
@@ -68,9 +66,9 @@ namespace SMApi.Varchar.Methods
                         // The set is stored by reference, not copied.
                         fieldIdsDictionary.Add("master_id", idsHashSet = new HashSet<string>());
                         
-                        if (varcharFilters.Field.Count > 0)
+                        if (varcharFilter.Field.Count > 0)
                         {
-                            fieldIdsDictionary.Add("field", varcharFilters.Field);
+                            fieldIdsDictionary.Add("field", varcharFilter.Field);
                         }
                     }
                     
@@ -117,20 +115,20 @@ namespace SMApi.Varchar.Methods
 
             List<FieldsVarcharDB> listField;
             
-            ushort libw = 0;
-            uint longIdw = 0;
+            ushort lib = 0;
+            uint masterId = 0;
             foreach (var fields in actualResponse.Result)
             {
                 foreach (var field in fields.Value)
                 {
-                    libw = fields.Key;
-                    longIdw = (uint) field.master_id;
+                    lib = fields.Key;
+                    masterId = (uint) field.master_id;
 
                     // Each field is stored under the combined id rebuilt from its library and its
                     // own master id, so one library group may fill several records.
-                    if (!responseResult.Result.TryGetValue(SMLite.Models.LibId.GetULongId(libw, longIdw), out listField))
+                    if (!responseResult.Result.TryGetValue(SMLite.Models.LibId.GetULongId(lib, masterId), out listField))
                     {
-                        responseResult.Result.Add(SMLite.Models.LibId.GetULongId(libw, longIdw), listField = new List<FieldsVarcharDB>());
+                        responseResult.Result.Add(SMLite.Models.LibId.GetULongId(lib, masterId), listField = new List<FieldsVarcharDB>());
                     }
                     
                     // An empty weight becomes 0 and a source id that does not parse as an unsigned
@@ -138,7 +136,7 @@ namespace SMApi.Varchar.Methods
                     // throw.
                     listField.Add(new FieldsVarcharDB
                     {
-                        Lib = libw,
+                        Lib = lib,
                         Id = (uint)field.id,
                         MasterId = (uint)field.master_id,
                         Field = field.field,
