@@ -61,7 +61,7 @@ namespace SMApi.Boolean.Methods
 
 				List<FieldsBooleanDB> fieldsBoolean;
 				ushort lib = 0;
-				uint id = 0;
+				uint masterId = 0;
 				// Each value is filed under its own lib and master_id, and values that share a parent,
 				// within a reply or across filters, are appended to one list.
 				foreach (var br in response.result)
@@ -70,9 +70,9 @@ namespace SMApi.Boolean.Methods
 					{
 
 						lib = boolean.lib;
-						id = (uint)boolean.master_id;
-						if (!result.Result.TryGetValue(LibId.GetULongId(lib, id), out fieldsBoolean))
-							result.Result.Add(LibId.GetULongId(lib, id), fieldsBoolean = new List<FieldsBooleanDB>());
+						masterId = (uint)boolean.master_id;
+						if (!result.Result.TryGetValue(LibId.GetULongId(lib, masterId), out fieldsBoolean))
+							result.Result.Add(LibId.GetULongId(lib, masterId), fieldsBoolean = new List<FieldsBooleanDB>());
 
 						fieldsBoolean.Add(new FieldsBooleanDB
 						{
@@ -82,7 +82,7 @@ namespace SMApi.Boolean.Methods
 							Field = boolean.field,
 							Value = (bool)boolean.value,
 							Weight = (byte)boolean.weight,
-							SourceId = boolean.source_id == null ? null : (uint?)boolean.source_id
+							SourceId = (uint?)boolean.source_id
 
 						});
 					}
