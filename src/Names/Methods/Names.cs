@@ -125,7 +125,7 @@ namespace SMApi.Names.Methods
                 }
 
                 // каст object -> ulong
-                foreach (var name in (Dictionary<object, string>) actualResponse.result)
+                foreach (var name in actualResponse.result)
                 {
                     responseResult.Result.TryAdd(ulong.Parse(name.Key.ToString()), name.Value);
                 }
@@ -191,9 +191,9 @@ namespace SMApi.Names.Methods
                     };
                 }
 
-                // The result is cast to a dictionary keyed by object, and each key's text form is
-                // parsed as a ulong, so a key that is not a decimal unsigned number throws.
-                foreach (var ulongResult in (Dictionary<object, List<fieldsNames>>) result.result)
+                // The result is keyed by object, and each key's text form is parsed as a ulong, so a
+                // key that is not a decimal unsigned number throws.
+                foreach (var ulongResult in result.result)
                 {
                     foreach (var fieldName in ulongResult.Value)
                     {
@@ -207,7 +207,7 @@ namespace SMApi.Names.Methods
                         // The first text seen for a field wins, and later rows with the same field
                         // for the same id, from this or a later filter, are dropped. Example: rows
                         // (name, A) then (name, B) for id 7 leave {7: {name: A}}.
-                        if (!valueResult.TryGetValue(fieldName.field, out var fieldText))
+                        if (!valueResult.TryGetValue(fieldName.field, out _))
                         {
                             valueResult.Add(fieldName.field, fieldName.text);
                         }
@@ -272,7 +272,7 @@ namespace SMApi.Names.Methods
                     };
                 }
 
-                foreach (var ulongResult in (Dictionary<object, List<fieldsNames>>) result.result)
+                foreach (var ulongResult in result.result)
                 {
                     foreach (var fieldName in ulongResult.Value)
                     {
