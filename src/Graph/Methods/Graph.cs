@@ -37,9 +37,7 @@ namespace SMApi.Graph.Methods
                     Alert = SMLite.Models.Alert.BadRequest()
                 };
             }
-            var responseResult = new ResponseGraphDictionary();
-            
-            return responseResult;
+            return new ResponseGraphDictionary();
         }
     }
 }
